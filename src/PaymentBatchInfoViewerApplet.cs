@@ -815,8 +815,8 @@ namespace Welririx.Billing
         #region OnClickDeletePayment
         /// <summary>
         /// Deletes the payment whose trace number matches the first deleted key in the grid state.
-        /// DeletedKeys[0] assumes the grid reported at least one deletion. If no payment in the
-        /// loaded collection matches, nothing is deleted and the result is Success.
+        /// The batch's payments are loaded first. DeletedKeys[0] assumes the grid reported at least
+        /// one deletion. If no payment of the batch matches, nothing is deleted and the result is Success.
         /// </summary>
         public Result OnClickDeletePayment()
         {
@@ -833,6 +833,8 @@ namespace Welririx.Billing
                     IPaymentCollection paymentCollection = CompList.GetByID(m_PAYMENTS) as IPaymentCollection;
                     if (paymentCollection != null)
                     {
+                        paymentCollection.PaymentBatch = paymentBatch.BatchKey;
+                        vResult += paymentCollection.Load();
                         Int32 paymentTraceNumber = Converter.CastToInt(Converter.CastToString(gdPayment.DeletedKeys[0]));
 
                         foreach (IPayment payment in paymentCollection)
