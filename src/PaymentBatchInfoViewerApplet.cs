@@ -1024,7 +1024,7 @@ namespace Welririx.Billing
 
         /// <summary>
         /// After unposting, the batch is reloaded and the unpost link's Visible attribute is reset.
-        /// The payment collection is then reloaded for this batch.
+        /// The payment collection is then reloaded for this batch and the details are redrawn.
         /// </summary>
         public Result OnCloseUnpostPaymentBatch(params object[] p_objUnpostPaymentBatch)
         {
@@ -1063,6 +1063,10 @@ namespace Welririx.Billing
                         payments.PaymentBatch = paymentBatch.BatchKey;
                         vResult += payments.Load();
                     }
+
+                    // As after the modify dialog, the details are redrawn so that the unposted state shows.
+                    this.SaveStateValue("CurrentTab", "Payments");
+                    vResult += OnClickBatchDetails();
                 }
             }
             else
