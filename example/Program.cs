@@ -12,8 +12,6 @@ namespace Welririx.Billing.Example
 
 		public static int Main()
 		{
-			// The Billing assembly is loaded so that its applets can be found by moniker.
-			typeof(PaymentBatch).Assembly.GetTypes();
 			AppletHost host = new AppletHost();
 			Console.WriteLine(Help);
 			string line;

@@ -118,9 +118,16 @@ namespace Welririx.Core
 			return NewComponent(moniker, CurrentUser) as T;
 		}
 
+		/// <summary>A class of a loaded assembly, else of the assembly named like its namespace (a module such as Welririx.Billing).</summary>
 		public static Type FindType(string fullName)
 		{
-			return AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(fullName, false)).FirstOrDefault(t => t != null);
+			Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(fullName, false)).FirstOrDefault(t => t != null);
+			for (int dot = fullName.LastIndexOf('.'); type == null && dot > 0; dot = fullName.LastIndexOf('.', dot - 1))
+			{
+				try { type = System.Reflection.Assembly.Load(fullName.Substring(0, dot)).GetType(fullName, false); }
+				catch (IOException) { }
+			}
+			return type;
 		}
 	}
 }
