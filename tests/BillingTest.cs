@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using Welririx.Core;
 using Welririx.Core.Data;
@@ -46,6 +48,16 @@ namespace Welririx.Billing.Tests
 		protected string[] Keys(string grid) => Grid(grid).Rows.Select(r => Converter.CastToString(r.Key)).ToArray();
 
 		protected string Message => Host.Boxes.FirstOrDefault()?.Text;
+
+		/// <summary>Runs the action with an edited src/Billing.config, then puts the file back.</summary>
+		protected static void WithBillingConfig(Func<string, string> edit, Action action)
+		{
+			string path = Path.Combine(AppServer.Current.Root, "src", "Billing.config");
+			string text = File.ReadAllText(path);
+			File.WriteAllText(path, edit(text));
+			try { action(); }
+			finally { File.WriteAllText(path, text); }
+		}
 
 		protected static void Ok(Result result) => Assert.True(result.IsSuccess, result.ToString());
 	}

@@ -38,7 +38,7 @@ namespace Welririx.UI.Web
 			Applet applet = (Applet)Activator.CreateInstance(type);
 			applet.Host = this;
 			applet.Moniker = moniker;
-			if (parent != null) applet.ParentDelegate = new AppletDelegate { Moniker = parent.Moniker, Applet = parent, Callback = callback };
+			applet.ParentDelegate = new AppletDelegate { Moniker = parent?.Moniker ?? "", Applet = parent, Callback = callback };
 			Stack.Add(applet);
 
 			Result result = applet.RunSetDefaultValues();
@@ -87,7 +87,7 @@ namespace Welririx.UI.Web
 			applet.RunCleanUp();
 			Stack.Remove(applet);
 			AppletDelegate parent = applet.ParentDelegate;
-			if (parent?.Callback != null && Stack.Contains(parent.Applet))
+			if (parent.Callback != null && Stack.Contains(parent.Applet))
 				return Call(parent.Applet, () => parent.Callback(values));
 			return Result.Success;
 		}
