@@ -36,9 +36,6 @@ namespace Welririx.Core
 			m_Entries.Add(new ResultEntry(code, severity, description, source));
 		}
 
-		public Result(long code, ResultSeverity severity, string description)
-			: this(null, code, severity, description) { }
-
 		public Result(long code, ResultSeverity severity, Exception ex)
 			: this(null, code, severity, ex.ToString()) { }
 
