@@ -28,6 +28,10 @@ namespace Welririx.Billing
 		#endregion
 
 		#region Fields
+		/// <summary>Batch rows with their source's description, read in the same query.</summary>
+		private const string m_SELECT = "SELECT b.*, coalesce(s.description, '') AS srcdesc FROM billing.paymentbatch b "
+			+ "LEFT JOIN billing.paymentsource s ON s.code = b.src WHERE ";
+
 		private int m_Version;
 		#endregion
 
@@ -122,8 +126,7 @@ namespace Welririx.Billing
 			PostStatus = BillingCodes.ToPostFlag((string)p_Row["postflag"]);
 			FromDateTime = DateOf(p_Row["batfromdttm"]);
 			ToDateTime = DateOf(p_Row["batctodttm"]);
-			Source = new PaymentSource { User = User, Code = (string)p_Row["src"] };
-			if (Source.Code.Length > 0) Source.LoadByKey();
+			Source = new PaymentSource { User = User, Code = (string)p_Row["src"], Description = (string)p_Row["srcdesc"] };
 			BatchCount = (int)p_Row["batchct"];
 			BatchAmount = (decimal)p_Row["batchamt"];
 			IsAutoPost = BillingCodes.ToFlag(p_Row["autopost"]);
@@ -149,7 +152,7 @@ namespace Welririx.Billing
 
 		private Result LoadWhere(string p_Where, string p_Name, object p_Value, string p_What)
 		{
-			DataTable rows = Provider.Query("SELECT * FROM billing.paymentbatch WHERE " + p_Where, p_Name, p_Value);
+			DataTable rows = Provider.Query(m_SELECT + p_Where, p_Name, p_Value);
 			if (rows.Rows.Count == 0)
 				return new Result(this, ResultCodes.NoDataFound, ResultSeverity.Information, "No payment batch " + p_What + ".");
 			Fill(rows.Rows[0]);
@@ -293,7 +296,7 @@ namespace Welririx.Billing
 		private Result LoadList(ref IPaymentBatchCollection p_Batches, string p_Statuses, string p_Number, string p_Description)
 		{
 			PaymentBatchCollection batches = new PaymentBatchCollection { User = User };
-			DataTable rows = Provider.Query("SELECT * FROM billing.paymentbatch WHERE batchstatus = ANY(@statuses) AND batchno ILIKE @number AND batchdesc ILIKE @desc "
+			DataTable rows = Provider.Query(m_SELECT + "batchstatus = ANY(@statuses) AND batchno ILIKE @number AND batchdesc ILIKE @desc "
 				+ "ORDER BY batchno" + (MaxCollectionRecords > 0 ? " LIMIT " + MaxCollectionRecords : ""),
 				"@statuses", p_Statuses.Split(','), "@number", Converter.CastToString(p_Number) + "%", "@desc", "%" + Converter.CastToString(p_Description) + "%");
 			foreach (DataRow row in rows.Rows)
