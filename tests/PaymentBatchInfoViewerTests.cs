@@ -14,7 +14,7 @@ namespace Welririx.Billing.Tests
 			int first = Batch("B1001", "C", count: 2, amount: 75, description: "Monday mail");
 			int second = Batch("B1002", "C", description: "Tuesday mail");
 			Payment(501, first, 50, "CK");
-			Payment(502, first, 25, "CA");
+			Payment(502, first, 25, "EFT");
 			Db.Execute("INSERT INTO platform.system_exception (processkey, processtype, exceptiondttm, severity, message) VALUES "
 				+ "(@b, 1, '2026-12-01', 'Error', 'Zeta failure'), (@b, 1, '2026-12-02', 'Warning', 'Alpha warning')", "@b", first);
 			Db.Execute("INSERT INTO platform.user_exception (processkey, processtype, exceptiondttm, message) VALUES (@b, 1, '2026-12-01', 'Account closed')", "@b", first);
@@ -33,7 +33,7 @@ namespace Welririx.Billing.Tests
 			Assert.Contains("3 exceptions identified during the process", Shown);
 
 			Ok(Host.Click("tabPayments"));
-			Assert.Equal(new[] { "Check", "Cash" }, Grid("gdPayment").Rows.Select(r => r.Cells["gcPaymentMethod"].Value));
+			Assert.Equal(new[] { "Check", "Electronic Funds Transfer" }, Grid("gdPayment").Rows.Select(r => r.Cells["gcPaymentMethod"].Value));
 			Ok(Host.Delete("gdPayment", "502"));
 			Assert.Equal(1L, Scalar("SELECT count(*) FROM billing.payment"));
 			Assert.Equal(new[] { "501" }, Keys("gdPayment"));

@@ -37,6 +37,9 @@ namespace Welririx.Core.Data
 				DataTable table = new DataTable();
 				using (NpgsqlDataReader reader = Command(connection, sql, nameValuePairs).ExecuteReader())
 					table.Load(reader);
+				// A result table is plain: the database's column widths do not limit what callers write into it.
+				foreach (DataColumn column in table.Columns)
+					column.MaxLength = -1;
 				return table;
 			}
 		}
