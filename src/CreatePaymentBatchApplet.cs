@@ -125,9 +125,9 @@ namespace Welririx.Billing
 		{
 			Result res = Result.Success;
 			bool rangeIsvalidFlag = true;
+			bool savedFlag = false;
 
-			// When page validation fails nothing is saved, and res stays successful, so the form
-			// is still marked clean below.
+			// When page validation fails nothing is saved, and the form is not marked clean below.
 			if (ValidatePageControls())
 			{
 				IPaymentBatch sourcePaymentBatch = CompList.GetByID(m_PAYMENTBATCH) as IPaymentBatch;
@@ -141,8 +141,7 @@ namespace Welririx.Billing
 					res += LookupCriteria.LoadByID();
 					if ((res.IsSuccess) && (res[0].Code != 100))
 					{
-						// Assigning rather than adding replaces the lookup result with the outcome
-						// of showing the message.
+						// Nothing is saved, so the form is not marked clean below.
 						res = DisplayMessage("DUPLICATEPaymentBatch", MessageBoxType.Stop);
 					}
 					else
@@ -162,6 +161,7 @@ namespace Welririx.Billing
 							res += sourcePaymentBatch.Add();
 							if (res.IsSuccess)
 							{
+								savedFlag = true;
 								//prompt the user for the creation of another payment batch
 								//and close the view 
 								res += CheckToCreateAnotherPaymentBatch(sourcePaymentBatch.Number);
@@ -171,7 +171,7 @@ namespace Welririx.Billing
 								//check for duplicate, if so, show message box
 								if ((res.Code == 6011) || //for duplicate message from LOSDOP
 									((res.Code == 6007) && //for direct DB failure
-									(res.Description.IndexOf("Cannot insert duplicate key") > 0)))
+									(res.Description.IndexOf("Cannot insert duplicate key") >= 0)))
 								{
 									res = DisplayMessage("DUPLICATEPaymentBatch", MessageBoxType.Stop);
 								}
@@ -189,8 +189,8 @@ namespace Welririx.Billing
 				}
 				// validate page controls was true
 			}
-			// validate page controls was success
-			if (res.IsSuccess) 
+			// only a saved batch leaves the form clean
+			if (res.IsSuccess && savedFlag)
 			{
 				this.IsClean = true;
 			}

@@ -67,8 +67,8 @@ namespace Welririx.Billing
 			//added this for store who do not have cashiering
 			if (res.IsSuccess)
 			{
-				FillDropDownBoxes();
-				SetNavigationBarButtons();
+				res += FillDropDownBoxes();
+				res += SetNavigationBarButtons();
 				// Without the cashiering license the drawer batch group search field and grid
 				// column are hidden.
 				if (!CurrentUser.HasLicense("Cashiering") ) 
@@ -220,10 +220,14 @@ namespace Welririx.Billing
 			GridState paymentBatchGridState = (GridState)this.GetControlValueContaining("grdPaymentBatch");
 			if (paymentBatchGridState != null)
 			{
-				// Only the first selected row is used to choose which batch to show.
-				GridState.GridRow criteria = paymentBatchGridState.SelectedRows[0];
-				string paymentBatchKey =(string)Converter.CastToString(criteria.Cells["PaymentBatch.BatchKey"].Value);
-				res += base.CallChildApplet(m_PAYMENTBATCHInfoViewerMoniker, null, paymentBatchKey);
+				// Only the first selected row is used to choose which batch to show; with no row
+				// selected nothing opens.
+				if (paymentBatchGridState.SelectedRows.Count > 0)
+				{
+					GridState.GridRow criteria = paymentBatchGridState.SelectedRows[0];
+					string paymentBatchKey =(string)Converter.CastToString(criteria.Cells["PaymentBatch.BatchKey"].Value);
+					res += base.CallChildApplet(m_PAYMENTBATCHInfoViewerMoniker, null, paymentBatchKey);
+				}
 			}
 
 			else

@@ -329,8 +329,7 @@ namespace Welririx.Billing
                     // The stored tab is deliberately overwritten with a different value before the
                     // matching OnClick handler runs. Each handler skips its work when CurrentTab
                     // already equals its own tab, so this forces a redraw. For example, "Batch" is
-                    // replaced by "Payments" and then OnClickBatchDetails redraws. The EXCEPTION
-                    // and LOG branches store the same value, so their handlers skip the redraw.
+                    // replaced by "Payments" and then OnClickBatchDetails redraws.
                     if (currentTab.Equals("Batch"))
                     {
                         //Switch the tab to display back on load
@@ -341,13 +340,13 @@ namespace Welririx.Billing
                     else if (currentTab.Equals("EXCEPTION"))
                     {
                         //Switch the tab to display back on load
-                        this.SaveStateValue("CurrentTab", "EXCEPTION");
+                        this.SaveStateValue("CurrentTab", "Batch");
                         vResult += OnClickExceptionTab();
                     }
                     else if (currentTab.Equals("LOG"))
                     {
                         //Switch the tab to display back on load
-                        this.SaveStateValue("CurrentTab", "LOG");
+                        this.SaveStateValue("CurrentTab", "Batch");
                         vResult += OnClickLogTab();
                     }
                     else
@@ -425,13 +424,13 @@ namespace Welririx.Billing
                     else if (currentTab.Equals("EXCEPTION"))
                     {
                         //Switch the tab to display back on load
-                        this.SaveStateValue("CurrentTab", "EXCEPTION");
+                        this.SaveStateValue("CurrentTab", "Batch");
                         vResult += OnClickExceptionTab();
                     }
                     else if (currentTab.Equals("LOG"))
                     {
                         //Switch the tab to display back on load
-                        this.SaveStateValue("CurrentTab", "LOG");
+                        this.SaveStateValue("CurrentTab", "Batch");
                         vResult += OnClickLogTab();
                     }
                     else
@@ -485,8 +484,8 @@ namespace Welririx.Billing
 
         #region OnClosedPostBatches
         /// <summary>
-        /// Callback for the post now prompt. The Result of PostPaymentBatch is discarded, so this
-        /// always returns Success, even when scheduling failed.
+        /// Callback for the post now prompt. It returns the Result of PostPaymentBatch, so a failed
+        /// scheduling is reported.
         /// </summary>
         public Result OnClosedPostBatches(params object[] obj)
         {
@@ -494,7 +493,7 @@ namespace Welririx.Billing
             //If the User selects Yes then enqueue the task to post the batches
             if (obj.Length > 0 && Converter.CastToString(obj[0]).ToUpper().Equals("YES"))
             {
-                this.PostPaymentBatch();
+                vResult += this.PostPaymentBatch();
             }
 
             return vResult;
@@ -571,11 +570,14 @@ namespace Welririx.Billing
             GridState accountsGridState = (GridState)GetControlValueContaining("gdPayment");
             if (accountsGridState != null)
             {
-                GridState.GridRow grdRow = accountsGridState.SelectedRows[0];
-                // The cell key is "Payment.Account.AccountKey", while the pager's select aliases
-                // the account key column as grdAcctKey.
-                String grdAccountKey = Converter.CastToString(grdRow.Cells["Payment.Account.AccountKey"].Value);
-                vResult += CallChildApplet(m_ACCOUNTInfoViewerMoniker, null, grdAccountKey);
+                if (accountsGridState.SelectedRows.Count > 0)
+                {
+                    GridState.GridRow grdRow = accountsGridState.SelectedRows[0];
+                    // The cell key is "Payment.Account.AccountKey", while the pager's select aliases
+                    // the account key column as grdAcctKey.
+                    String grdAccountKey = Converter.CastToString(grdRow.Cells["Payment.Account.AccountKey"].Value);
+                    vResult += CallChildApplet(m_ACCOUNTInfoViewerMoniker, null, grdAccountKey);
+                }
             }
             else
             {
@@ -964,9 +966,12 @@ namespace Welririx.Billing
             GridState payemntGridState = (GridState)GetControlValueContaining("gdPayment");
             if (payemntGridState != null)
             {
-                GridState.GridRow grdRow = payemntGridState.SelectedRows[0];
-                String grdPaymentKey = Converter.CastToString(grdRow.Cells["Payment.PaymentKey"].Value);
-                vResult += CallChildApplet(m_PAYMENTInfoViewerMoniker, null, grdPaymentKey);
+                if (payemntGridState.SelectedRows.Count > 0)
+                {
+                    GridState.GridRow grdRow = payemntGridState.SelectedRows[0];
+                    String grdPaymentKey = Converter.CastToString(grdRow.Cells["Payment.PaymentKey"].Value);
+                    vResult += CallChildApplet(m_PAYMENTInfoViewerMoniker, null, grdPaymentKey);
+                }
             }
             else
             {

@@ -292,10 +292,10 @@ using Welririx.UI.Web.Controls;
 						Grid grid = (Grid)FindControl(m_GRIDNAME);
 						if(grid != null) {
 							result += grid.AddData(resultTable, false);
+							grid.CanAdd = NullDefault.BoolDefault;
+							grid.CanDelete = NullDefault.BoolDefault;
+							grid.CanEdit = NullDefault.BoolDefault;
 						}
-						grid.CanAdd = NullDefault.BoolDefault;
-						grid.CanDelete = NullDefault.BoolDefault;
-						grid.CanEdit = NullDefault.BoolDefault;
 					}
 				} else {
 					result += new Result(this, (long)ResultCodesApplet.ERRORFetchingPaymentBatchCollection, 

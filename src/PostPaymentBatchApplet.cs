@@ -851,10 +851,9 @@ namespace Welririx.Billing
 				p_objPaymentBatch.ScheduleId.Task.Moniker = m_RUNMoniker;
 				functionReturn += p_objPaymentBatch.SaveTaskSchedule(p_ArrayValidBatches);
 			}
-			// This runs whether or not the schedule was saved. With processing method 0 (run now)
-			// the ScheduleId is queued at once, and with any other value it waits for its
-			// StartingDate.
-			if (int.Parse((GetControlValue(GetDecoratedName(_PROCESSMETHOD_ControlID))).ToString()) == 0)
+			// Only a saved schedule is queued. With processing method 0 (run now) the ScheduleId is
+			// queued at once, and with any other value it waits for its StartingDate.
+			if (functionReturn.IsSuccess && int.Parse((GetControlValue(GetDecoratedName(_PROCESSMETHOD_ControlID))).ToString()) == 0)
 				BatchManagerProxy.EnqueueWelririxBatchTask(p_objPaymentBatch.ScheduleId);
 			// Display a message to the user indicating the schedule was saved and when it will start
 			if (functionReturn.IsSuccess)

@@ -21,6 +21,7 @@ namespace Welririx.Billing.Tests
 			Ok(Host.Click("button1"));
 			Assert.Equal("O", Scalar("SELECT batchstatus FROM billing.paymentbatch WHERE batchno = 'B100' AND batchdesc = 'Monday mail'"));
 			Assert.Contains("B100", Message);
+			Assert.True(Host.Current.IsClean);
 
 			Ok(Host.Answer("Yes"));
 			Assert.Equal("", Value("ebBatchNumber"));
@@ -30,6 +31,7 @@ namespace Welririx.Billing.Tests
 			Ok(Host.Click("button1"));
 			Assert.StartsWith("A payment batch with this number already exists", Message);
 			Assert.Equal(1L, Scalar("SELECT count(*) FROM billing.paymentbatch"));
+			Assert.False(Host.Current.IsClean);
 
 			Host.Answer("OK");
 			Host.Set("ebBatchNumber", "B101");
@@ -45,6 +47,7 @@ namespace Welririx.Billing.Tests
 			Ok(Host.Click("button1"));
 			Assert.StartsWith("The batch end date must be later", Message);
 			Assert.Equal(0L, Scalar("SELECT count(*) FROM billing.paymentbatch"));
+			Assert.False(Host.Current.IsClean);
 		}
 
 		[Fact]
@@ -55,6 +58,7 @@ namespace Welririx.Billing.Tests
 			Ok(Host.Click("button1"));
 			Assert.Equal(new[] { "Batch Number is required.", "Open To must be a date.", "Batch Amount must be a number." }, Host.Current.Page.ValidationMessages);
 			Assert.Equal(0L, Scalar("SELECT count(*) FROM billing.paymentbatch"));
+			Assert.False(Host.Current.IsClean);
 		}
 
 		[Fact]

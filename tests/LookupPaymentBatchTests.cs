@@ -40,6 +40,8 @@ namespace Welririx.Billing.Tests
 
 			Assert.Equal(KeysOf(m_ClosedA, m_ClosedB), Search(("ddBatchStatus", "C"), ("ddPosted", "N")));
 
+			Ok(Host.Click("btnInfoViewer"));
+			Assert.Equal("Welririx.Billing.LookupPaymentBatchApplet", Host.Current.Moniker);
 			Host.Select("grdPaymentBatch", m_ClosedB.ToString());
 			Ok(Host.Click("btnInfoViewer"));
 			Assert.Equal("Batch # B1002 - ", Value("lblBatchDesc"));

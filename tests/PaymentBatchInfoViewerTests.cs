@@ -18,6 +18,9 @@ namespace Welririx.Billing.Tests
 			Db.Execute("INSERT INTO platform.system_exception (processkey, processtype, exceptiondttm, severity, message) VALUES "
 				+ "(@b, 1, '2026-12-01', 'Error', 'Zeta failure'), (@b, 1, '2026-12-02', 'Warning', 'Alpha warning')", "@b", first);
 			Db.Execute("INSERT INTO platform.user_exception (processkey, processtype, exceptiondttm, message) VALUES (@b, 1, '2026-12-01', 'Account closed')", "@b", first);
+			Db.Execute("INSERT INTO platform.schedule VALUES (7, '2026-12-01', 'NONE', 1, 'Post', '1', 'm', 3, 'jdoe', @k); "
+				+ "INSERT INTO platform.batch_log (schedulekey, logdttm, message) VALUES (7, '2026-12-01', 'Task Post queued'); "
+				+ "UPDATE billing.paymentbatch SET schedulekey = 7 WHERE batchkey = @b", "@k", first.ToString(), "@b", first);
 
 			Ok(Host.Open("LookupPaymentBatchApplet"));
 			Host.Set("ddBatchStatus", "C");
@@ -44,8 +47,12 @@ namespace Welririx.Billing.Tests
 			Assert.Equal(new[] { "Alpha warning", "Zeta failure" }, Grid("grdSystemExceptions").Rows.Select(r => r.Cells["message"].Value));
 			Ok(Host.Sort("grdSystemExceptions", "message", true));
 			Assert.Equal("Zeta failure", Grid("grdSystemExceptions").Rows[0].Cells["message"].Value);
+			Ok(Host.Click("button2"));
+			Assert.Empty(Grid("grdUserExceptions").Rows);
 			Ok(Host.Click("tabLog"));
 			Assert.Empty(Grid("grdBatchLog").Rows);
+			Ok(Host.Click("button1"));
+			Assert.Single(Grid("grdBatchLog").Rows);
 
 			Host.Click("tabBatchDetails");
 			Ok(Host.Click("button2"));

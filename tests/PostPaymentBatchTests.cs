@@ -62,6 +62,7 @@ namespace Welririx.Billing.Tests
 				Host.Click("btnPost");
 				Assert.Equal("The Billing configuration has no batch manager task for posting payment batches.", Message);
 				Assert.Equal(0L, Scalar("SELECT count(*) FROM platform.schedule"));
+				Assert.Equal(0L, Scalar("SELECT count(*) FROM platform.batch_log"));
 			});
 		}
 

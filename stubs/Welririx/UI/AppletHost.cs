@@ -210,13 +210,14 @@ namespace Welririx.UI.Web
 			return Record(Guard(() => Start(name.Contains(".") ? name : "Welririx.Billing." + name, null, null, args)));
 		}
 
-		/// <summary>Types a value into a control and raises its change event.</summary>
+		/// <summary>Types a value into a control, which leaves the view with unsaved changes, and raises its change event.</summary>
 		public Result Set(string id, string value)
 		{
 			Errors.Clear();
 			if (!(Find(id) is IValueControl control)) return Missing(id);
 			if (control is EditBox box) box.Text = value;
 			else control.Value = value;
+			Current.IsClean = false;
 			return string.IsNullOrEmpty(control.ChangeEvent) ? Result.Success : Record(Raise(Current, control.ChangeEvent));
 		}
 
