@@ -111,7 +111,7 @@ namespace Welririx.Billing
 			{
 				// A missing component is reported as severe, but IsClean is still set below so the
 				// form is not treated as dirty.
-				res += new Result(this, (long)ResultCodesApplet.NULLComponentInCompList,
+				res += new Result(this, ResultCodesApplet.NULLComponentInCompList,
 					ResultSeverity.Severe, "Payment Batch component is null in DefaultClearRule.");
 			}
 			IsClean = true;
@@ -183,7 +183,7 @@ namespace Welririx.Billing
 				else
 				{
 
-					res += new Result(this, (long)ResultCodesApplet.NULLComponentInCompList,
+					res += new Result(this, ResultCodesApplet.NULLComponentInCompList,
 						ResultSeverity.Severe, "Payment Batch component is null in DefaultSaveRule.");
 
 				}
@@ -204,7 +204,7 @@ namespace Welririx.Billing
 
 			// The first response element is the pressed button's text; only "Yes" starts another
 			// batch, any other answer closes the view.
-			string responseString = (string)Converter.CastToString(p_Response[0]);
+			string responseString = Converter.CastToString(p_Response[0]);
 			if (responseString.Equals("Yes"))
 			{
 				IPaymentBatch sourcePaymentBatch = CompList.GetByID(m_PAYMENTBATCH) as IPaymentBatch;
@@ -226,7 +226,7 @@ namespace Welririx.Billing
 				}
 				else
 				{
-					res += new Result(this, (long)ResultCodesApplet.NULLComponentInCompList,
+					res += new Result(this, ResultCodesApplet.NULLComponentInCompList,
 						ResultSeverity.Severe, "Payment Batch component is null in OnClickAddMorePaymentBatchMessageBoxClose.");
 				}
 			}

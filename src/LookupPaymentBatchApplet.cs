@@ -111,7 +111,7 @@ namespace Welririx.Billing
 			operativeCollection.Add(new IDOperativeByCommonID(m_PRODUCTFAMILY, "PaymentBatch.BatchKey", ComparisonOperator.NotEqualTo, 1));
 			
 			//batch status - closed, open or none
-			string textBatchStatus = (string)Converter.CastToString(this.GetControlValueContaining("ddBatchStatus"));
+			string textBatchStatus = Converter.CastToString(this.GetControlValueContaining("ddBatchStatus"));
 			if (textBatchStatus.Equals("C")) //closed
 			{
 				operativeCollection.Add(new IDOperativeByCommonID(m_PRODUCTFAMILY, "PaymentBatch.BatchStatus", ComparisonOperator.Like, "C"));
@@ -151,7 +151,7 @@ namespace Welririx.Billing
 			}
 
 			//post - posted, post, reverse, none
-			string textPost = (string)Converter.CastToString(this.GetControlValueContaining("ddPosted"));
+			string textPost = Converter.CastToString(this.GetControlValueContaining("ddPosted"));
 			// Empty and "None" both mean no filter on this field; the same rule holds for the
 			// yes/no drop-downs below.
 			if (!textPost.Equals("") && !textPost.Equals("None"))
@@ -159,27 +159,27 @@ namespace Welririx.Billing
 			
 
 			//auto Post - yes/no
-			string textAutoPost = (string)Converter.CastToString(this.GetControlValueContaining("ddAutoPost"));
+			string textAutoPost = Converter.CastToString(this.GetControlValueContaining("ddAutoPost"));
 			if (!textAutoPost.Equals("") && !textAutoPost.Equals("None"))
 					operativeCollection.Add(new IDOperativeByCommonID(m_PRODUCTFAMILY, "PaymentBatch.IsAutoPost", ComparisonOperator.EqualTo, textAutoPost));
 
 			//dynamic portal - yes/no
-			string textDynamicPortal = ((string)Converter.CastToString(this.GetControlValueContaining("ddDynamicPortal")));
+			string textDynamicPortal = Converter.CastToString(this.GetControlValueContaining("ddDynamicPortal"));
 			if (!textDynamicPortal.Equals("") && !textDynamicPortal.Equals("None"))
 					operativeCollection.Add(new IDOperativeByCommonID(m_PRODUCTFAMILY, "PaymentBatch.IsForDynamicPortal", ComparisonOperator.EqualTo, textDynamicPortal));
 
 			//back office - yes/no
-			string textBackOffice = ((string)Converter.CastToString(this.GetControlValueContaining("ddBackOffice")));
+			string textBackOffice = Converter.CastToString(this.GetControlValueContaining("ddBackOffice"));
 			if (!textBackOffice.Equals("") && !textBackOffice.Equals("None"))
 					operativeCollection.Add(new IDOperativeByCommonID(m_PRODUCTFAMILY, "PaymentBatch.IsBackOfficeBatch", ComparisonOperator.EqualTo, textBackOffice));
 
 			//ready to post - yes/no
-			string textReadyToPost = (string)Converter.CastToString(this.GetControlValueContaining("ddReadyToPost"));
+			string textReadyToPost = Converter.CastToString(this.GetControlValueContaining("ddReadyToPost"));
 			if (!textReadyToPost.Equals("") && !textReadyToPost.Equals("None"))
 					operativeCollection.Add(new IDOperativeByCommonID(m_PRODUCTFAMILY, "PaymentBatch.IsReadyToPost", ComparisonOperator.EqualTo, textReadyToPost));
 
 			// batch amount
-			string textBatchAmount = (string)Converter.CastToString(this.GetControlValueContaining("ebBatchAmount"));
+			string textBatchAmount = Converter.CastToString(this.GetControlValueContaining("ebBatchAmount"));
 			// A zero amount in any of these three spellings means no amount filter, so a search
 			// for batches of exactly zero is not possible.
 			if ((!textBatchAmount.Equals("0.00")) && (!textBatchAmount.Equals("0.0000")) && (!textBatchAmount.Equals("0")))
@@ -225,14 +225,14 @@ namespace Welririx.Billing
 				if (paymentBatchGridState.SelectedRows.Count > 0)
 				{
 					GridState.GridRow criteria = paymentBatchGridState.SelectedRows[0];
-					string paymentBatchKey =(string)Converter.CastToString(criteria.Cells["PaymentBatch.BatchKey"].Value);
+					string paymentBatchKey =Converter.CastToString(criteria.Cells["PaymentBatch.BatchKey"].Value);
 					res += base.CallChildApplet(m_PAYMENTBATCHInfoViewerMoniker, null, paymentBatchKey);
 				}
 			}
 
 			else
 			{
-				res += new Result(this, (long)ResultCodesApplet.NULLControlReference,
+				res += new Result(this, ResultCodesApplet.NULLControlReference,
 					ResultSeverity.Severe, "Grid state could not be referenced in OnPaymentBatchInfoViewerClick.");
 			}
 			return (res);
@@ -242,7 +242,7 @@ namespace Welririx.Billing
 		{
 			Result res = Result.Success;
 
-			string sPaymentBatchNumber = (string)Converter.CastToString(this.GetControlValue(GetDecoratedName("ebBatchNo")));
+			string sPaymentBatchNumber = Converter.CastToString(this.GetControlValue(GetDecoratedName("ebBatchNo")));
 			res += base.CallChildApplet("Welririx.Billing.PaymentBatchPopupApplet", new EventDelegate(this.OnPaymentBatchNumberPopupClosed), sPaymentBatchNumber);
 
 			return (res);
@@ -261,7 +261,7 @@ namespace Welririx.Billing
 				{
 					// The popup returns the batch key; the key is loaded to get the batch number
 					// shown in the box.
-					BillingPayment.PaymentBatch.BatchKey = (int)Converter.CastToInt(p_SelectedPaymentBatch[0]);
+					BillingPayment.PaymentBatch.BatchKey = Converter.CastToInt(p_SelectedPaymentBatch[0]);
 					//update payment batch number
 					res += BillingPayment.PaymentBatch.LoadByKey();
 					if (res.IsSuccess)
@@ -315,7 +315,7 @@ namespace Welririx.Billing
 			}
 			else
 			{
-				res += new Result(this, (long)ResultCodesApplet.NULLControlReference,
+				res += new Result(this, ResultCodesApplet.NULLControlReference,
 					ResultSeverity.Severe, boxControlID + " drop downbox control could not be found in FillYesNoDropDoxBoxes.");
 			}
 			return (res);
@@ -346,7 +346,7 @@ namespace Welririx.Billing
 			}
 			else
 			{
-				res += new Result(this, (long)ResultCodesApplet.NULLControlReference,
+				res += new Result(this, ResultCodesApplet.NULLControlReference,
 					ResultSeverity.Severe, "Posted drop downbox control could not be found in FillDropDoxBoxes.");
 			}
 			//batch status drop down
@@ -370,7 +370,7 @@ namespace Welririx.Billing
 			}
 			else
 			{
-				res += new Result(this, (long)ResultCodesApplet.NULLControlReference,
+				res += new Result(this, ResultCodesApplet.NULLControlReference,
 					ResultSeverity.Severe, "Batch Status drop downbox control could not be found in FillDropDownBoxes.");
 			}
 			//auto post drop down
@@ -418,7 +418,7 @@ namespace Welririx.Billing
 			}
 			else
 			{
-				res += new Result(this, (long)ResultCodesApplet.NULLControlReference,
+				res += new Result(this, ResultCodesApplet.NULLControlReference,
 					ResultSeverity.Severe, "Navigation Bar control [SearchDefaultNavBar] could not be referenced in SetNavigationBarButtons.");
 			}
 			return (res);

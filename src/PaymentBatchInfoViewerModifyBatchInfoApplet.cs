@@ -83,7 +83,7 @@ using Welririx.UI.Web.Controls;
 					SaveStateValue("PaymentBatchKey", p_BatchKey);
 					result += OpenModalWindow(this.PageUrl, 615, 624, "Modify Batch Information");
 				} else {
-					result += new Result(this, (long) ResultCodesApplet.NULLPaymentBatchKey, ResultSeverity.Error,
+					result += new Result(this, ResultCodesApplet.NULLPaymentBatchKey, ResultSeverity.Error,
 						"NULL Payment Batch Key in InitView().");
 				}
 			}
@@ -142,7 +142,7 @@ using Welririx.UI.Web.Controls;
 						} 
 					}
 				} else {
-					result += new Result(this, (long) ResultCodesApplet.NULLPaymentBatch, ResultSeverity.Error,
+					result += new Result(this, ResultCodesApplet.NULLPaymentBatch, ResultSeverity.Error,
 						"NULL PaymentBatch component in COMPList in InitialLoad().");
 				}
 			}
@@ -238,7 +238,7 @@ using Welririx.UI.Web.Controls;
 						}
 					}
 				} else {
-					result += new Result(this, (long) ResultCodesApplet.NULLPaymentBatch, ResultSeverity.Error,
+					result += new Result(this, ResultCodesApplet.NULLPaymentBatch, ResultSeverity.Error,
 						"NULL Payment Batch component in COMPList in OnClickSave().");
 				}
 			}

@@ -71,7 +71,7 @@ using Welririx.UI.Web.Controls;
 				result = OpenModalWindow(PagePath + "/PaymentBatchPopup.aspx", 900, 536, "Payment Batch Popup");			
 				
 				if (!result.IsSuccess) {
-					result += new Result(this, (long)ResultCodesApplet.ERRORDisplayingPaymentBatchSearchPopup, 
+					result += new Result(this, ResultCodesApplet.ERRORDisplayingPaymentBatchSearchPopup, 
 						ResultSeverity.Error,
 						"Payment Batch Search popup coul dnot be displayed.");
 				}
@@ -100,7 +100,7 @@ using Welririx.UI.Web.Controls;
 				result = OpenModalWindow(PagePath + "/PaymentBatchPopup.aspx", 900, 536, "Payment Batch Popup");			
 				
 				if (!result.IsSuccess) {
-					result += new Result(this, (long)ResultCodesApplet.ERRORDisplayingPaymentBatchSearchPopup, 
+					result += new Result(this, ResultCodesApplet.ERRORDisplayingPaymentBatchSearchPopup, 
 						ResultSeverity.Error,
 						"Payment Batch Search popup coul dnot be displayed.");
 				}
@@ -127,7 +127,7 @@ using Welririx.UI.Web.Controls;
 			result += LoadMatchingRecords(sPayBatchNumber, "");
 
 			if (!result.IsSuccess) {
-				result += new Result(this, (long)ResultCodesApplet.ERRORLoadingPaymentBatchsGrid, 
+				result += new Result(this, ResultCodesApplet.ERRORLoadingPaymentBatchsGrid, 
 					ResultSeverity.Error,
 					"Payment Batch grid could not be loaded in InitialLoad.");
 			}
@@ -178,7 +178,7 @@ using Welririx.UI.Web.Controls;
 			
 			result += LoadMatchingRecords(sPayBatchNumber, sDescription);	
 			if (!result.IsSuccess) {
-				result += new Result(this, (long)ResultCodesApplet.ERRORLoadingMatchingRecords, 
+				result += new Result(this, ResultCodesApplet.ERRORLoadingMatchingRecords, 
 					ResultSeverity.Error,
 					"Matching Payment Batch records could not be loaded in SearchPaymentBatchCollection.");
 			}
@@ -266,7 +266,7 @@ using Welririx.UI.Web.Controls;
 									compMatchRecord.BatchAmount });
 							}
 						} else {
-							result += new Result(this, (long)ResultCodesApplet.NULLComponentInCompList, 
+							result += new Result(this, ResultCodesApplet.NULLComponentInCompList, 
 								ResultSeverity.Error,
 								"PaymentBatch match component is null in LoadMatchingRecords.");
 							// One null record stops the loop, leaving the rows added so far in the
@@ -298,12 +298,12 @@ using Welririx.UI.Web.Controls;
 						}
 					}
 				} else {
-					result += new Result(this, (long)ResultCodesApplet.ERRORFetchingPaymentBatchCollection, 
+					result += new Result(this, ResultCodesApplet.ERRORFetchingPaymentBatchCollection, 
 						ResultSeverity.Error,
 						"PaymentBatch collection object could not be loaded in LoadMatchingRecords.");
 				}
 			} else {
-				result += new Result(this, (long)ResultCodesApplet.NULLComponentInCompList, 
+				result += new Result(this, ResultCodesApplet.NULLComponentInCompList, 
 					ResultSeverity.Error,
 					"PaymentBatch component is null in LoadMatchingRecords.");
 			}

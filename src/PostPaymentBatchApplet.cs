@@ -79,14 +79,14 @@ namespace Welririx.Billing
 					IPaymentBatch objBatch = NewComponent(m_PAYMENTBATCHMoniker, CurrentUser) as IPaymentBatch;
 					if (objBatch != null)
 					{
-						CompList.Add((Welririx.Core.Business.IComponent)objBatch, m_PAYMENTBATCH);
+						CompList.Add(objBatch, m_PAYMENTBATCH);
 					}
 
 					//Welririx.Billing.PaymentBatchCollection
 					IPaymentBatchCollection objBatches = NewComponent(m_PAYMENTBATCHESMoniker, CurrentUser) as IPaymentBatchCollection;
 					if (objBatches != null)
 					{
-                        CompList.Add((Welririx.Core.Business.IComponent)objBatches, m_PAYMENTBATCHES);
+                        CompList.Add(objBatches, m_PAYMENTBATCHES);
 					}
 				}
 

@@ -110,7 +110,7 @@ namespace Welririx.Billing
                 }
                 else
                 {
-                    l_Result += new Result(this, (long)ResultCodesApplet.NULLComponent, ResultSeverity.Error, "NULL PaymentBatch object in InitView().");
+                    l_Result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "NULL PaymentBatch object in InitView().");
                 }
             }
             return l_Result;
@@ -167,7 +167,7 @@ namespace Welririx.Billing
             }
             else
             {
-                l_Result += new Result(this, (long)ResultCodesApplet.NULLComponent, ResultSeverity.Error, "NULL Payment component in OnClickReversePayment().");
+                l_Result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "NULL Payment component in OnClickReversePayment().");
             }
             return l_Result;
 
@@ -203,7 +203,7 @@ namespace Welririx.Billing
                     }
                     else
                     {
-                        l_Result += new Result(this, (long)ResultCodesApplet.NULLComponent, ResultSeverity.Error, "NULL Payment component in OnPaymentReversalReasonPopupClosed().");
+                        l_Result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "NULL Payment component in OnPaymentReversalReasonPopupClosed().");
                     }
                 }
             }
@@ -325,7 +325,7 @@ namespace Welririx.Billing
             }
             else
             {
-                l_Result += new Result(this, (long)ResultCodesApplet.NULLComponent, ResultSeverity.Error, "PaymentBatch object is null in OnClickReEnablePostPaymentBatchPrompt.");
+                l_Result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "PaymentBatch object is null in OnClickReEnablePostPaymentBatchPrompt.");
             }
 
             return l_Result;
@@ -377,7 +377,7 @@ namespace Welririx.Billing
             }
             else
             {
-                l_Result += new Result(this, (long)ResultCodesApplet.NULLComponent, ResultSeverity.Error, "NULL Payment Batch object in InitView().");
+                l_Result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "NULL Payment Batch object in InitView().");
             }
 
             return l_Result;
@@ -437,7 +437,7 @@ namespace Welririx.Billing
             }
             else
             {
-                l_Result += new Result(this, (long)ResultCodesApplet.NULLComponent, ResultSeverity.Error, "NULL Payment Batch object in FillPaymentDataTable().");
+                l_Result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "NULL Payment Batch object in FillPaymentDataTable().");
             }
 
             return l_Result;
@@ -463,7 +463,7 @@ namespace Welririx.Billing
             }
             else
             {
-                l_Result += new Result(this, (long)ResultCodesApplet.NULLComponent, ResultSeverity.Error, "NULL Payment Batch object in BindPaymentDataTable().");
+                l_Result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "NULL Payment Batch object in BindPaymentDataTable().");
             }
 
             return l_Result;
@@ -501,7 +501,7 @@ namespace Welririx.Billing
         public struct ResultCodesApplet
         {
             /// <summary>
-            /// These codes are cast to long and used as Result codes; changing a value changes how
+            /// These codes are used as Result codes; changing a value changes how
             /// callers read the error.
             /// </summary>
             public const long NULLComponent = 0;
