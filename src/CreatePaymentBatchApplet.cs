@@ -135,11 +135,11 @@ namespace Welririx.Billing
 				{   //check for batch number uniqueness
 					IPaymentBatch LookupCriteria = (IPaymentBatch)NewComponent(m_PAYMENTBATCHMoniker, CurrentUser);
 					LookupCriteria.Number = sourcePaymentBatch.Number;
-					// Loading by number is used as a uniqueness check; result code 100 on the
+					// Loading by number is used as a uniqueness check; NoDataFound on the
 					// first entry means no batch with that number exists, anything else is treated
 					// as a duplicate.
 					res += LookupCriteria.LoadByID();
-					if ((res.IsSuccess) && (res[0].Code != 100))
+					if ((res.IsSuccess) && (res[0].Code != PaymentBatch.ResultCodes.NoDataFound))
 					{
 						// Nothing is saved, so the form is not marked clean below.
 						res = DisplayMessage("DUPLICATEPaymentBatch", MessageBoxType.Stop);
@@ -169,7 +169,7 @@ namespace Welririx.Billing
 							else
 							{
 								//check for duplicate, if so, show message box
-								if ((res.Code == 6011) || //for duplicate message from LOSDOP
+								if ((res.Code == PaymentBatch.ResultCodes.Duplicate) || //for duplicate message from LOSDOP
 									((res.Code == 6007) && //for direct DB failure
 									(res.Description.IndexOf("Cannot insert duplicate key") >= 0)))
 								{

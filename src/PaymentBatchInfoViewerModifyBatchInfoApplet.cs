@@ -12,6 +12,7 @@ using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
+using Welririx.Billing.BillingCommon;
 
 	/// <summary>
 	/// The Modify Batch Information page maintains the root PaymentBatch component.
@@ -32,7 +33,7 @@ using Welririx.UI.Web.Controls;
 		/// </summary>
 		public struct ResultCodesApplet {
 			/// <summary>
-			/// Result codes passed to new Result; NULLComponent is not raised by the shown code.
+			/// Result codes passed to new Result.
 			/// </summary>
 			public const long NULLComponent				= 0L;
 			public const long NULLPaymentBatchKey		= 1L;
@@ -71,11 +72,11 @@ using Welririx.UI.Web.Controls;
 		/// <param name="p_BatchKey">Payment Batch key</param>
 		/// <returns><see cref="Welririx.Core.Result">Result</see></returns>
 		public override Welririx.Core.Result InitView(object p_BatchKey) {
-			// Without access 8534 the method returns Success and opens nothing, so callers cannot
+			// Without the EditPaymentBatch access the method returns Success and opens nothing, so callers cannot
 			// tell a denied user from a successful open.
 			Welririx.Core.Result result = Welririx.Core.Result.Success;
 			//determines if logged in user has permission to use the given component
-			if (CurrentUser.HasAccess(8534)) {
+			if (CurrentUser.HasAccess((int)BillingAccessRoleType.EditPaymentBatch)) {
 				if (p_BatchKey != null) {
 					string sBatchKey = Converter.CastToString(p_BatchKey);
 					// The raw key is kept in state; InitialLoad later reads it back, casts it to a
@@ -232,7 +233,7 @@ using Welririx.UI.Web.Controls;
 
 							if (result.IsSuccess) {
 								result += CloseModalView();
-							} else if (2018L == result.Code) {
+							} else if (PaymentBatch.ResultCodes.RecordChanged == result.Code) {
 								result = DisplayMessage("RECORDChanged", CmdShowMessageBox.MessageBoxType.YesNo);
 							}
 						}
@@ -264,7 +265,7 @@ using Welririx.UI.Web.Controls;
 					sPaymentBatchSourceDesc = compPaymentBatchSource.Description;
 				}
 			} else {
-				result += new Result(this, 0L, ResultSeverity.Error,
+				result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error,
 				"NULL Payment Source component in OnChangePaymentBatchSource().");
 			}
 

@@ -526,7 +526,7 @@ namespace Welririx.Billing
 
 		/// <summary>
 		/// Checks each selected row in order and fills the two lists: valid batches add their
-		/// BatchKey, and batches rejected with code 1808993 add their BatchNo so the confirmation
+		/// BatchKey, and batches rejected with IncompleteBatch add their BatchNo so the confirmation
 		/// message can name them. The first load failure or other validation failure stops the loop
 		/// and is returned, leaving both lists partly filled.
 		/// </summary>
@@ -557,7 +557,7 @@ namespace Welririx.Billing
 						// Only this rejection code counts as an incomplete batch that the user may
 						// skip. The result is reset to success so the loop carries on with the
 						// next row, and any other failure falls through to the break below.
-						if (functionReturn.Code == 1808993L)
+						if (functionReturn.Code == PaymentBatch.ResultCodes.IncompleteBatch)
 						{
 							p_ArrayListInValidBatches.Add(gr.Cells["gcBatchNo" + p_Grid].Value);
 							functionReturn = Result.Success;
@@ -843,11 +843,11 @@ namespace Welririx.Billing
 			if (functionReturn.IsSuccess)
 			{
 				// Server, task name and moniker come from the BillingBatchManager config node
-				// named by m_TASKNAME_XMLNode. TaskType is fixed at "1", and the batch keys passed
+				// named by m_TASKNAME_XMLNode. TaskType is fixed at WelririxTask, and the batch keys passed
 				// in become the task's payload.
 				p_objPaymentBatch.ScheduleId.Server.ServerKey = Converter.CastToInt(objScheduleTaskSettings["ServerKey"]);
 				p_objPaymentBatch.ScheduleId.Task.TaskName = Converter.CastToString(objScheduleTaskSettings["TaskName"]);
-				p_objPaymentBatch.ScheduleId.Task.TaskType = "1";
+				p_objPaymentBatch.ScheduleId.Task.TaskType = ((int)BatchTaskCategory.WelririxTask).ToString();
 				p_objPaymentBatch.ScheduleId.Task.Moniker = m_RUNMoniker;
 				functionReturn += p_objPaymentBatch.SaveTaskSchedule(p_ArrayValidBatches);
 			}

@@ -9,6 +9,7 @@ using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
 using Welririx.Core.ServerApplication;
 using Welririx.UI.Web.BaseClasses.Client;
+using Welririx.Billing.BillingCommon;
 
 namespace Welririx.Billing
 {
@@ -95,9 +96,9 @@ namespace Welririx.Billing
         {
             Result l_Result = Result.Success;
 
-            // Without right 8534 nothing happens and Success is still returned, so callers cannot
+            // Without the EditPaymentBatch right nothing happens and Success is still returned, so callers cannot
             // tell a denied user from an opened window.
-            if (CurrentUser.HasAccess(8534))
+            if (CurrentUser.HasAccess((int)BillingAccessRoleType.EditPaymentBatch))
             {
                 // The window is opened before BatchKey is set; the key still has to be in place
                 // before InitialLoad runs LoadByKey on the page.
@@ -310,10 +311,10 @@ namespace Welririx.Billing
                             }
                         }
                     }
-                    else if (l_Result.Code == 6693099L)
+                    else if (l_Result.Code == PaymentBatch.ResultCodes.MissingPaymentReversalLineItem)
                     {
                         // The failing result is replaced, so the caller sees the message-box
-                        // result instead of code 6693099.
+                        // result instead of MissingPaymentReversalLineItem.
                         l_Result = DisplayMessage("MISSINGPaymentReversalLineItemSetup", CmdShowMessageBox.MessageBoxType.OK);
 
                         if (l_Result.IsSuccess)
