@@ -64,12 +64,12 @@ namespace Welririx.Billing
 			if (res.IsSuccess)
 			{
 				//add new component to complist (if losdopgeneric returned null, it could not be created)
-				IPaymentBatch m_PaymentBatch = (IPaymentBatch)NewComponent(m_PAYMENTBATCHMoniker, CurrentUser);
-				if (m_PaymentBatch != null)
+				IPaymentBatch paymentBatch = (IPaymentBatch)NewComponent(m_PAYMENTBATCHMoniker, CurrentUser);
+				if (paymentBatch != null)
 				{
 					// Every new batch starts open.
-					m_PaymentBatch.BatchStatus = PaymentBatchStatus.Batch_Open;
-					CompList.Add(m_PaymentBatch, m_PAYMENTBATCH);
+					paymentBatch.BatchStatus = PaymentBatchStatus.Batch_Open;
+					CompList.Add(paymentBatch, m_PAYMENTBATCH);
 				}
 			}
 			return res;
@@ -101,11 +101,11 @@ namespace Welririx.Billing
 		public override Result DefaultClearRule()
 		{
 			Result res = Result.Success;
-			IPaymentBatch m_PaymentBatch = CompList.GetByID(m_PAYMENTBATCH) as IPaymentBatch;
-			if (m_PaymentBatch != null)
+			IPaymentBatch paymentBatch = CompList.GetByID(m_PAYMENTBATCH) as IPaymentBatch;
+			if (paymentBatch != null)
 			{
 				// Clear the component
-				m_PaymentBatch.SetDefaultValues();
+				paymentBatch.SetDefaultValues();
 			}
 			else
 			{

@@ -567,12 +567,12 @@ namespace Welririx.Billing
         {
             Result vResult = Result.Success;
 
-            GridState accountsGridState = (GridState)GetControlValueContaining("gdPayment");
-            if (accountsGridState != null)
+            GridState paymentGridState = (GridState)GetControlValueContaining("gdPayment");
+            if (paymentGridState != null)
             {
-                if (accountsGridState.SelectedRows.Count > 0)
+                if (paymentGridState.SelectedRows.Count > 0)
                 {
-                    GridState.GridRow grdRow = accountsGridState.SelectedRows[0];
+                    GridState.GridRow grdRow = paymentGridState.SelectedRows[0];
                     // The cell key is "Payment.Account.AccountKey", while the pager's select aliases
                     // the account key column as grdAcctKey.
                     String grdAccountKey = Converter.CastToString(grdRow.Cells["Payment.Account.AccountKey"].Value);
@@ -963,12 +963,12 @@ namespace Welririx.Billing
         {
             Result vResult = Result.Success;
 
-            GridState payemntGridState = (GridState)GetControlValueContaining("gdPayment");
-            if (payemntGridState != null)
+            GridState paymentGridState = (GridState)GetControlValueContaining("gdPayment");
+            if (paymentGridState != null)
             {
-                if (payemntGridState.SelectedRows.Count > 0)
+                if (paymentGridState.SelectedRows.Count > 0)
                 {
-                    GridState.GridRow grdRow = payemntGridState.SelectedRows[0];
+                    GridState.GridRow grdRow = paymentGridState.SelectedRows[0];
                     String grdPaymentKey = Converter.CastToString(grdRow.Cells["Payment.PaymentKey"].Value);
                     vResult += CallChildApplet(m_PAYMENTInfoViewerMoniker, null, grdPaymentKey);
                 }
@@ -1740,11 +1740,11 @@ namespace Welririx.Billing
         /// Places one label inside its own text template, then resets the parent to the group area,
         /// so the next control is added to the group area and not inside the template.
         /// </summary>
-        private Result AddPaymentBatchTextTemplate(DynamicGUI dynamicGui, String textTemplatetId, String labelId, String labelText, String groupAreaId, String toolTip)
+        private Result AddPaymentBatchTextTemplate(DynamicGUI dynamicGui, String textTemplateId, String labelId, String labelText, String groupAreaId, String toolTip)
         {
             Result vResult = Result.Success;
-            vResult += dynamicGui.AddTextTemplate(textTemplatetId, "{0}", 400, true);
-            dynamicGui.SetParent(textTemplatetId);
+            vResult += dynamicGui.AddTextTemplate(textTemplateId, "{0}", 400, true);
+            dynamicGui.SetParent(textTemplateId);
             vResult += dynamicGui.AddLabel(labelId, labelText, NullDefault.StringDefault, true, DynamicGUI.ControlAlignment.Top, false, 370, toolTip);
             dynamicGui.SetParent(groupAreaId);
             return vResult;
@@ -1757,17 +1757,17 @@ namespace Welririx.Billing
         private Result LoadData()
         {
             Result vResult = Result.Success;
-            string m_PayBatchKey = NullDefault.StringDefault;
+            string payBatchKey = NullDefault.StringDefault;
 
             //** Load the PaymentBatch component
             IPaymentBatch payBatch = CompList.GetByID(m_PAYMENTBATCH) as IPaymentBatch;
 
             if (payBatch != null)
             {
-                m_PayBatchKey = Converter.CastToString(GetStateValue("PaymentBatchKey"));
+                payBatchKey = Converter.CastToString(GetStateValue("PaymentBatchKey"));
                 if (vResult.IsSuccess)
                 {
-                    payBatch.BatchKey = Converter.CastToInt(m_PayBatchKey);
+                    payBatch.BatchKey = Converter.CastToInt(payBatchKey);
                     vResult += payBatch.LoadByKey();
                 }
             }

@@ -111,18 +111,18 @@ using Welririx.Billing.BillingCommon;
 					if (ddBatchStatus != null) {
 						// Every status except Inactive is offered, so a batch can never be moved
 						// to Inactive from this screen.
-						string[] varCommentType	= Enum.GetNames(typeof(PaymentBatchStatus)); 
-						foreach (string varItemName in varCommentType) {
-							PaymentBatchStatus enumItem = (PaymentBatchStatus)Enum.Parse(typeof(PaymentBatchStatus), varItemName);
+						string[] statusNames	= Enum.GetNames(typeof(PaymentBatchStatus)); 
+						foreach (string statusName in statusNames) {
+							PaymentBatchStatus enumItem = (PaymentBatchStatus)Enum.Parse(typeof(PaymentBatchStatus), statusName);
 							//ispull down OPEN option if inactive
 							if (enumItem != PaymentBatchStatus.Inactive) {
-								ddBatchStatus.Items.Add( new DropDownItem(varItemName, varItemName, Welririx.Core.Business.NullDefault.StringDefault));
+								ddBatchStatus.Items.Add( new DropDownItem(statusName, statusName, Welririx.Core.Business.NullDefault.StringDefault));
 							}
 						} 
 						// The key goes through a string before the int cast because it was saved
 						// as an untyped object.
-						string PaymentKey	= Converter.CastToString(GetStateValue("PaymentBatchKey"));// as int
-						comp.BatchKey = Converter.CastToInt(PaymentKey);
+						string sBatchKey	= Converter.CastToString(GetStateValue("PaymentBatchKey"));// as int
+						comp.BatchKey = Converter.CastToInt(sBatchKey);
 
 						// The batch is loaded only when the status drop-down is found, so a page
 						// without it leaves comp unloaded.
@@ -178,7 +178,7 @@ using Welririx.Billing.BillingCommon;
 			Result result = Result.Success;
 			// Acts as a single continue flag: it turns false on a bad date range or on a count or
 			// amount mismatch, and only while it is true does Update run.
-			bool sToPostDateCheck = true;
+			bool bSaveAllowed = true;
 
 			if (this.ValidatePageControls()) {
 				IPaymentBatch comp = CompList.GetByID(m_PAYMENTBATCH) as IPaymentBatch;				
@@ -191,12 +191,12 @@ using Welririx.Billing.BillingCommon;
 						// Equal dates are rejected too: From 1 May 10:00 and To 1 May 10:00 fails,
 						// and To must be strictly later.
 						if (dToDateTime <= dFromDateTime) {
-							sToPostDateCheck = false;
+							bSaveAllowed = false;
 							result = DisplayMessage("INVALIDDateRange", CmdShowMessageBox.MessageBoxType.OkOnly);
 						}
 					}
 
-					if (sToPostDateCheck) {
+					if (bSaveAllowed) {
 
 					 	if (comp.IsReadyToPost) {
 							// The payment totals are read only when a count or an amount was
@@ -219,16 +219,16 @@ using Welririx.Billing.BillingCommon;
 									// the amount message is shown.
 									if (comp.BatchAmount != NullDefault.DecimalDefault && Converter.CastToDouble(comp.BatchAmount) != dPaymentsAmount) {
 										result = DisplayMessage("MISMATCHClosedBatchAmount", CmdShowMessageBox.MessageBoxType.YesNo);
-										sToPostDateCheck = false;
+										bSaveAllowed = false;
 									} else if (comp.BatchCount != NullDefault.IntDefault && comp.BatchCount != iPaymentsCount) {
 										result = DisplayMessage("MISMATCHClosedBatchCount", CmdShowMessageBox.MessageBoxType.YesNo);
-										sToPostDateCheck = false;
+										bSaveAllowed = false;
 									}
 								}
 							}
 						}
 
-						if (sToPostDateCheck) {
+						if (bSaveAllowed) {
 							result = comp.Update();
 
 							if (result.IsSuccess) {

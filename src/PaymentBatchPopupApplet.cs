@@ -242,7 +242,7 @@ using Welririx.UI.Web.Controls;
 						if (compMatchRecord != null) {
 
 							//compares the payment batch to date with the receivedDate from the LookupPayment Screen.
-							bool sSetPayTo = true;
+							bool bListBatch = true;
 							// Batches whose end date is before the received date are dropped;
 							// batches with no end date, or when no date was saved, are always
 							// kept.
@@ -250,10 +250,10 @@ using Welririx.UI.Web.Controls;
 								// Example: with a received date of 10 March, a batch ending 9
 								// March is hidden and one ending 10 March or later is listed.
 								if (compMatchRecord.ToDateTime.CompareTo(dateCrt) < 0) {
-									sSetPayTo = false;
+									bListBatch = false;
 								}
 							}
-							if (sSetPayTo) {
+							if (bListBatch) {
 								resultTable.Rows.Add(new object[] {
 									compMatchRecord.BatchKey,
 									compMatchRecord.Number,

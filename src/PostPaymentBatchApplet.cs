@@ -26,7 +26,7 @@ namespace Welririx.Billing
 		/// ready-to-post tab and grid.
 		/// </summary>
 		const string m_CurrentTab = "ReadyToPost";
-		const string m_ArrayList = "ArrayValidBatches";
+		const string m_ValidBatches = "ArrayValidBatches";
 		const string m_PAYMENTBATCHInfoViewerMoniker = "Welririx.Billing.PaymentBatchInfoViewerApplet";
 		const string m_TASKNAME_XMLNode = "PostPaymentBatchTaskName";
 		const string m_RUNMoniker = "Welririx.Billing.PaymentBatch";
@@ -100,7 +100,7 @@ namespace Welririx.Billing
 		protected override void CleanUpStateSettings()
 		{
 			ClearStateValue(m_CurrentTab);
-			ClearStateValue(m_ArrayList);
+			ClearStateValue(m_ValidBatches);
 			ClearStateValue("Flag");
 			base.CleanUpStateSettings();
 		}
@@ -381,7 +381,7 @@ namespace Welririx.Billing
 								{
 									// Saved before the prompt opens, because the answer arrives in
 									// a separate callback that reads the list back from state.
-									SaveStateValue(m_ArrayList, arrValidBatches);
+									SaveStateValue(m_ValidBatches, arrValidBatches);
 									if (arrInValidBatches.Count > NullDefault.IntDefault)
 									{
 										string message = NullDefault.StringDefault;
@@ -457,7 +457,7 @@ namespace Welririx.Billing
 
 				if ((obj.Length > 0) && (Converter.CastToString(obj[0]).ToUpper().Equals("YES")))
 				{
-					object validBatches=GetStateValue(m_ArrayList);
+					object validBatches=GetStateValue(m_ValidBatches);
 					object Tab=GetStateValue(m_CurrentTab);
 					string selectedTab=Converter.CastToString(Tab);
 
@@ -760,13 +760,13 @@ namespace Welririx.Billing
 		private Result SetVisibility(string p_SelectedTab)
 		{
 			Result functionReturn = Result.Success;
-			functionReturn += SetGridVisiblity(p_SelectedTab, "PostingByOthers");
-			functionReturn += SetGridVisiblity(p_SelectedTab, "PostingByCurrentUser");
-			functionReturn += SetGridVisiblity(p_SelectedTab, m_CurrentTab);
+			functionReturn += SetGridVisibility(p_SelectedTab, "PostingByOthers");
+			functionReturn += SetGridVisibility(p_SelectedTab, "PostingByCurrentUser");
+			functionReturn += SetGridVisibility(p_SelectedTab, m_CurrentTab);
 			return functionReturn;
 		}
 
-		private Result SetGridVisiblity(string p_SelectedTab, string p_Grid)
+		private Result SetGridVisibility(string p_SelectedTab, string p_Grid)
 		{
 			Result functionReturn = Result.Success;
 			Grid aGrid = (Grid)FindControl("grd" + p_Grid);
@@ -784,7 +784,7 @@ namespace Welririx.Billing
 			else
 			{
 				functionReturn += new Result(this, ResultCodesApplet.NOTFOUNDControl, ResultSeverity.Error, 
-					"Unable to find Grid in SetGridVisiblity().");
+					"Unable to find Grid in SetGridVisibility().");
 			}
 			return functionReturn;
 		}
