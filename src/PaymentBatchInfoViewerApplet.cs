@@ -527,7 +527,7 @@ namespace Welririx.Billing
                 paymentBatch.ScheduleId.Task.TaskType = ((int)Welririx.Core.BatchProcessing.BatchTaskCategory.WelririxTask).ToString();
                 // The task moniker is the batch component's moniker, so the batch task runs
                 // against a PaymentBatch component.
-                paymentBatch.ScheduleId.Task.Moniker = m_PAYMENTBATCHMoniker; ;
+                paymentBatch.ScheduleId.Task.Moniker = m_PAYMENTBATCHMoniker;
                 
                 //saving schedule
                 vResult += paymentBatch.SaveTaskSchedule(paymentBatchKey);
@@ -659,7 +659,6 @@ namespace Welririx.Billing
                         SetControlValueContaining("lblBatchDesc", "Batch # " + paymentBatch.Number + " - " + paymentBatch.Description);
                     }
 
-                    String gaHeaderName = GetDecoratedName("gaHeader");
                     GroupArea grpArea = (GroupArea)FindControl(GetDecoratedName("gaHeader"));
                     if (grpArea != null)
                     {
@@ -681,7 +680,7 @@ namespace Welririx.Billing
                 if (vResult.IsSuccess)
                 {
                     //Getting all the payment types and appending to the Payment methods for entire Adds & Modify
-                    Welririx.Core.ConfigurationNew.Derived.Billing.BillingConfig billingConfig = (BillingConfig)ServerApplication.ConfigContext.GetConfig("Billing");
+                    BillingConfig billingConfig = (BillingConfig)ServerApplication.ConfigContext.GetConfig("Billing");
                     TypesConfigElement types = billingConfig.Config.Items.GetTypesElement("AllPaymentType");
 
                     //AddpaymentTypes to Dictionary which will be accessed for displaying appropriate PaymentMethod Descriptions in GoToRow Command Grid Row Display
@@ -779,11 +778,10 @@ namespace Welririx.Billing
         /// <summary>
         /// Pager over the batch's payments ordered by PAYKEY. paykey 1 is excluded. The column
         /// aliases (PaymentMethod, gdPaymentKey, grdAcctKey) are the names the grid and
-        /// AfterDataSourcePage read. The vResult here is never returned.
+        /// AfterDataSourcePage read.
         /// </summary>
         private FreeFormPager GetFreeFormPagerForPayments(int batchKey)
         {
-            Result vResult = Result.Success;
             string select = "select traceno TraceNumber,account.AccountNumber,payment.AccountNumber MismatchNumber,RECDDTTM ReceivedDate,Amount,method PaymentMethod,Status,paykey gdPaymentKey,account.accountkey grdAcctKey";
             string from = "from billing.payment payment inner join billing.account  on account.accountkey =payment.accountkey";
             string srchClause = "payment.paykey <> 1 and payment.BATCHKEY =" + batchKey;
@@ -800,7 +798,6 @@ namespace Welririx.Billing
         /// </summary>
         private void AfterDataSourcePage(object sender, PagerEventArgs e)
         {
-            Result vResult = Result.Success;
             DataTable dataTable = ((FreeFormPager)e.Pager).DataTable;
 
             foreach (DataRow dataRow in dataTable.Rows)
@@ -944,7 +941,7 @@ namespace Welririx.Billing
                     // The void date is the web server's local time, while posting schedules use
                     // ServerApplication.GetDateNow.
                     paymentBatch.VoidedDate = System.DateTime.Now;
-                    paymentBatch.BatchStatus = Welririx.Billing.PaymentBatchStatus.Void;
+                    paymentBatch.BatchStatus = PaymentBatchStatus.Void;
                     vResult += paymentBatch.Update();
                     if (vResult.IsSuccess)
                     {
@@ -1357,7 +1354,6 @@ namespace Welririx.Billing
                     SetControlValueContaining("lblBatchDesc", "Batch # " + paymentBatch.Number + " - " + paymentBatch.Description);
                 }
 
-                String gaHeaderName = GetDecoratedName("gaHeader");
                 GroupArea grpArea = (GroupArea)FindControl(GetDecoratedName("gaHeader"));
                 if (grpArea != null)
                 {
@@ -1381,7 +1377,7 @@ namespace Welririx.Billing
                 {
                     vResult += DisplayDetailsSection(paymentBatch);
                 } //Summary: display payment batch comments.
-                //11.  Load and display payment batch COMMENTS, if exists
+                //Load and display payment batch COMMENTS, if exists
                 if (vResult.IsSuccess)
                 {
                     vResult += DisplayCommentsSection(paymentBatch);
@@ -1410,14 +1406,14 @@ namespace Welririx.Billing
             GroupArea batchStatusSection = FindControl(m_BATCHSTATUSSECTIONGroupArea) as GroupArea;
             if (batchStatusSection != null)
             {
-                //6.  Clear out all Controls bound in GroupArea
+                //Clear out all Controls bound in GroupArea
                 batchStatusSection.Controls.Clear();
                 DynamicGUI dynGUI = new DynamicGUI(batchStatusSection);
 
                 if (paymentBatch.BatchStatus != PaymentBatchStatus.Undefined)
                 {
                     String batchStatus = NullDefault.StringDefault;
-                    //Cas for Void batch
+                    //Case for Void batch
                     if (paymentBatch.BatchStatus == PaymentBatchStatus.Void)
                     {
                         batchStatus = "&nbsp;&nbsp;&nbsp;" + paymentBatch.BatchStatus.ToString() + " by " + (paymentBatch.VoidedBy.Name ?? string.Empty) + " on " + paymentBatch.VoidedDate;
@@ -1505,7 +1501,7 @@ namespace Welririx.Billing
                         }                        
                         if (paymentBatch.UnmatchedPaymentsCount > 0)
                         {
-                            String UnmatchedPaymentCount = "&nbsp;&nbsp;&nbsp;" + paymentBatch.UnmatchedPaymentsCount + " unmatched payment(s)"; ;
+                            String UnmatchedPaymentCount = "&nbsp;&nbsp;&nbsp;" + paymentBatch.UnmatchedPaymentsCount + " unmatched payment(s)";
                             vResult += AddPaymentBatchTextTemplate(dynGUI, "ttUnmatchedPaymentsCount", "lblUnmatchedPaymentsCount", UnmatchedPaymentCount, m_BATCHSTATUSSECTIONGroupArea, "Number of Unmatched Payments");
                         }
                     }
@@ -1566,7 +1562,7 @@ namespace Welririx.Billing
             GroupArea batchDetailSection = FindControl(m_BATCHDETAILSECTIONGroupArea) as GroupArea;
             if (batchDetailSection != null)
             {
-                //6.  Clear out all Controls bound in GroupArea
+                //Clear out all Controls bound in GroupArea
                 batchDetailSection.Controls.Clear();
                 DynamicGUI dynGUI = new DynamicGUI(batchDetailSection);
                 if (paymentBatch != null)
@@ -1690,7 +1686,7 @@ namespace Welririx.Billing
             {
                 if (paymentBatch.Comments.Text.Length > 0 && paymentBatch.Comments.Text != "<br>" && paymentBatch.Comments.Text != "\r\r\t")
                 {  
-                    //6.  Clear out all Controls bound in GroupArea
+                    //Clear out all Controls bound in GroupArea
                     batchCommentSection.Controls.Clear();
                     DynamicGUI dynGUI = new DynamicGUI(batchCommentSection);
                     var batchComments = paymentBatch.Comments.Text;
@@ -1721,7 +1717,7 @@ namespace Welririx.Billing
             {
                 if(systemExceptionCount > 0 || userExceptionCount > 0)
                 {
-                    //6.  Clear out all Controls bound in GroupArea
+                    //Clear out all Controls bound in GroupArea
                     batchExceptionSection.Controls.Clear();
                     DynamicGUI dynGUI = new DynamicGUI(batchExceptionSection);
                     vResult += AddPaymentBatchTextTemplate(dynGUI, "ttBatchExceptions", "lblBatchExceptions", Converter.CastToString(systemExceptionCount + userExceptionCount) + " exceptions identified during the process", m_BATCHEXCEPTIONSECTIONGroupArea, "Payment Batch Exceptions Information");

@@ -19,7 +19,7 @@ using Welririx.Billing.BillingCommon;
 	/// </summary>
 	public class PaymentBatchInfoViewerModifyBatchInfoApplet : Welririx.UI.Web.ChildVisualApplet {
 	#region private constants
-		//Page Moinkers used when referencing COMPList
+		//Page Monikers used when referencing COMPList
 		private const string m_PAYMENTBATCH				= "PaymentBatch";
 		/// <summary>
 		/// Moniker used to create the batch component; the popup grid loader builds the same type
@@ -78,7 +78,6 @@ using Welririx.Billing.BillingCommon;
 			//determines if logged in user has permission to use the given component
 			if (CurrentUser.HasAccess((int)BillingAccessRoleType.EditPaymentBatch)) {
 				if (p_BatchKey != null) {
-					string sBatchKey = Converter.CastToString(p_BatchKey);
 					// The raw key is kept in state; InitialLoad later reads it back, casts it to a
 					// string and then to an int before loading the batch.
 					SaveStateValue("PaymentBatchKey", p_BatchKey);
@@ -92,7 +91,7 @@ using Welririx.Billing.BillingCommon;
 		}
 
 		/// <summary>
-		/// Peforms all initialization upon loading the applet.
+		/// Performs all initialization upon loading the applet.
 		/// </summary>
 		/// <returns><see cref="Welririx.Core.Result">Result</see></returns>
 		protected override Welririx.Core.Result InitialLoad() {
@@ -213,8 +212,6 @@ using Welririx.Billing.BillingCommon;
 								result += compMatch.GetPaymentsCountAndAmount(ref iPaymentsCount, ref dPaymentsAmount);
 
 								if (result.IsSuccess) {
-									string sMsgID = NullDefault.StringDefault;
-
 									// Amount is compared before count, so when both differ only
 									// the amount message is shown.
 									if (comp.BatchAmount != NullDefault.DecimalDefault && Converter.CastToDouble(comp.BatchAmount) != dPaymentsAmount) {

@@ -67,7 +67,7 @@ using Welririx.UI.Web.Controls;
 				// With no access 8479 nothing is saved and Success is returned without a popup.
 				SaveStateValue("BatchNumber", p_sBatchNumber);
 				
-				//Code 3 - Display the search popup, save the pay batch number
+				//Display the search popup, save the pay batch number
 				result = OpenModalWindow(PagePath + "/PaymentBatchPopup.aspx", 900, 536, "Payment Batch Popup");			
 				
 				if (!result.IsSuccess) {
@@ -96,7 +96,7 @@ using Welririx.UI.Web.Controls;
 				// only one that stores it.
 				SaveStateValue("ReceivedDate", objectDate);
 				
-				//Code 3 - Display the search popup, save the pay batch number
+				//Display the search popup, save the pay batch number
 				result = OpenModalWindow(PagePath + "/PaymentBatchPopup.aspx", 900, 536, "Payment Batch Popup");			
 				
 				if (!result.IsSuccess) {
