@@ -72,8 +72,8 @@ using Welririx.Billing.BillingCommon;
 		/// <param name="p_BatchKey">Payment Batch key</param>
 		/// <returns><see cref="Welririx.Core.Result">Result</see></returns>
 		public override Welririx.Core.Result InitView(object p_BatchKey) {
-			// Without the EditPaymentBatch access the method returns Success and opens nothing, so callers cannot
-			// tell a denied user from a successful open.
+			// Without the EditPaymentBatch access the method returns Success and opens nothing, so
+			// callers cannot tell a denied user from a successful open.
 			Welririx.Core.Result result = Welririx.Core.Result.Success;
 			//determines if logged in user has permission to use the given component
 			if (CurrentUser.HasAccess((int)BillingAccessRoleType.EditPaymentBatch)) {

@@ -96,8 +96,8 @@ namespace Welririx.Billing
         {
             Result l_Result = Result.Success;
 
-            // Without the EditPaymentBatch right nothing happens and Success is still returned, so callers cannot
-            // tell a denied user from an opened window.
+            // Without the EditPaymentBatch right nothing happens and Success is still returned, so
+            // callers cannot tell a denied user from an opened window.
             if (CurrentUser.HasAccess((int)BillingAccessRoleType.EditPaymentBatch))
             {
                 // The window is opened before BatchKey is set; the key still has to be in place
